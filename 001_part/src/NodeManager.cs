@@ -198,6 +198,10 @@ public class NodeManager : UnityEngine.MonoBehaviour
 				}
 			}
 			manager.guiManager.FadeInGrey();
+			isFocus = true;
+			manager.inMenu = true;
+			manager.guiManager.nodeFocusText.text = titleText;
+			manager.guiManager.FadeInText();
 		}
 	}
 
