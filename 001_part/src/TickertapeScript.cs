@@ -23,7 +23,7 @@ public class TickertapeScript : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        headlines = capitalistHeadlines;
+        headlines = (string[])capitalistHeadlines.Clone();
         SpawnText(start, end);
     }
 
