@@ -41,9 +41,7 @@ public class LinkManager : UnityEngine.MonoBehaviour
 			var linkPos = link.transform.position;
 			linkPos.z = linkZ;
 			link.transform.position = linkPos;
-			// In the vertical branch the prefab's scale is added inside Abs, unlike the horizontal
-			// branch where it is added after.
-			var linkLength = UnityEngine.Mathf.Abs(midpoint - startPos.z + link.transform.localScale.z);
+			var linkLength = UnityEngine.Mathf.Abs(midpoint - startPos.z) + link.transform.localScale.z;
 			var linkScale = link.transform.localScale;
 			linkScale.z = linkLength;
 			link.transform.localScale = linkScale;
@@ -58,7 +56,7 @@ public class LinkManager : UnityEngine.MonoBehaviour
 			var link2Pos = link2.transform.position;
 			link2Pos.z = link2Z;
 			link2.transform.position = link2Pos;
-			var link2Length = UnityEngine.Mathf.Abs(endNode.z - midpoint + link2.transform.localScale.z);
+			var link2Length = UnityEngine.Mathf.Abs(endNode.z - midpoint) + link2.transform.localScale.z;
 			var link2Scale = link2.transform.localScale;
 			link2Scale.z = link2Length;
 			link2.transform.localScale = link2Scale;
