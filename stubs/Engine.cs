@@ -590,7 +590,7 @@ namespace UnityEngine
 
         /// <summary>
         /// The scene as the screen would show it: one line an object, in hierarchy order, with its
-        /// name, whether it is on, position, layer and what shows.
+        /// name, whether it is on, position, rotation and size where set, layer and what shows.
         /// </summary>
         public static string Describe()
         {
@@ -601,7 +601,12 @@ namespace UnityEngine
                 int depth = 0;
                 for (Transform p = t.parent; p != null; p = p.parent)
                     depth++;
-                text.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? " on " : " off ").Append(t.position).Append(" layer ").Append(go.layer);
+                text.Append(' ', depth * 2).Append(go.name).Append(go.activeSelf ? " on " : " off ").Append(t.position);
+                if (!t.eulerAngles.Equals(new Vector3()))
+                    text.Append(" turned ").Append(t.eulerAngles);
+                if (!t.localScale.Equals(new Vector3(1, 1, 1)))
+                    text.Append(" size ").Append(t.localScale);
+                text.Append(" layer ").Append(go.layer);
                 foreach (Component c in go.components)
                 {
                     if (c is Renderer r)
