@@ -384,7 +384,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     /// <summary>Looks straight down from its height.</summary>
@@ -406,7 +405,7 @@ namespace UnityEngine
                 if (c.enabled && Meets(ray, c.transform, out distance) && distance <= nearest)
                 {
                     nearest = distance;
-                    hitInfo = new RaycastHit { collider = c, distance = distance };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hitInfo.collider != null;
