@@ -88,20 +88,16 @@ public static class City
         // Highway: cars both ways, and trams on two tracks.
         WorldObject highway = Building(world, rays, "Highway", 200, 100, "Greenway", "Highway: a car for everyone who can pay");
         HighwayController traffic = Thing("Traffic", highway.gameObject, 200, 6, 100).AddComponent<HighwayController>();
-        traffic.spawn1a = Thing("Lane1Start", traffic.gameObject, 190, 6, 96).transform;
-        traffic.spawn1b = Thing("Lane1End", traffic.gameObject, 210, 6, 96).transform;
-        traffic.spawn2a = Thing("Lane2Start", traffic.gameObject, 210, 6, 100).transform;
-        traffic.spawn2b = Thing("Lane2End", traffic.gameObject, 190, 6, 100).transform;
+        Transform[] lanes = Lanes(traffic.gameObject, "Lane", 96, 100);
+        (traffic.spawn1a, traffic.spawn1b, traffic.spawn2a, traffic.spawn2b) = (lanes[0], lanes[1], lanes[2], lanes[3]);
         traffic.carPrefab = Engine.Prefab(Shape("Car", null, 0, 0, 0, 1));
         traffic.carPrefab.AddComponent<CarScript>();
         traffic.leftTimer = 2;
         traffic.rightTimer = 3;
         traffic.cars = new List<GameObject>();
         TramScript trams = Thing("Trams", highway.gameObject, 200, 6, 106).AddComponent<TramScript>();
-        trams.spawn1a = Thing("Track1Start", trams.gameObject, 190, 6, 104).transform;
-        trams.spawn1b = Thing("Track1End", trams.gameObject, 210, 6, 104).transform;
-        trams.spawn2a = Thing("Track2Start", trams.gameObject, 210, 6, 108).transform;
-        trams.spawn2b = Thing("Track2End", trams.gameObject, 190, 6, 108).transform;
+        Transform[] tracks = Lanes(trams.gameObject, "Track", 104, 108);
+        (trams.spawn1a, trams.spawn1b, trams.spawn2a, trams.spawn2b) = (tracks[0], tracks[1], tracks[2], tracks[3]);
         trams.tramFront = Engine.Prefab(Shape("TramFront", null, 0, 0, 0, 1));
         trams.tramFront.AddComponent<CarScript>();
         trams.tramMid = Engine.Prefab(Shape("TramMid", null, 0, 0, 0, 1));
@@ -216,7 +212,12 @@ public static class City
         return go;
     }
 
-    static Vector3 At(GameObject parent) => parent == null ? new Vector3() : parent.transform.position;
+    /// <summary>An object where its parent is, as UI elements sit on their canvas or tooltip.</summary>
+    static GameObject OnParent(string name, GameObject parent)
+    {
+        Vector3 p = parent == null ? new Vector3() : parent.transform.position;
+        return Thing(name, parent, p.x, p.y, p.z);
+    }
 
     /// <summary>A visible cube of the given size.</summary>
     static GameObject Shape(string name, GameObject parent, float x, float y, float z, float size)
@@ -229,14 +230,14 @@ public static class City
 
     static Image Picture(string name, GameObject parent, float alpha)
     {
-        Image image = Thing(name, parent, At(parent).x, At(parent).y, At(parent).z).AddComponent<Image>();
+        Image image = OnParent(name, parent).AddComponent<Image>();
         image.color = new Color(1, 1, 1, alpha);
         return image;
     }
 
     static Text Label(string name, GameObject parent, float alpha, string text)
     {
-        Text label = Thing(name, parent, At(parent).x, At(parent).y, At(parent).z).AddComponent<Text>();
+        Text label = OnParent(name, parent).AddComponent<Text>();
         label.color = new Color(1, 1, 1, alpha);
         label.text = text;
         return label;
@@ -305,6 +306,11 @@ public static class City
         node.postCapitalistTooltipText = postCapitalistText;
         return node;
     }
+
+    /// <summary>Two lanes across the Highway, the first eastward at z1, the second westward at z2: start and end of each.</summary>
+    static Transform[] Lanes(GameObject owner, string lane, float z1, float z2) => new[] {
+        Thing(lane + "1Start", owner, 190, 6, z1).transform, Thing(lane + "1End", owner, 210, 6, z1).transform,
+        Thing(lane + "2Start", owner, 210, 6, z2).transform, Thing(lane + "2End", owner, 190, 6, z2).transform };
 
     static WayPoint Waypoint(string name, GameObject parent, float x, float z)
     {
