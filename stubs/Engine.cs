@@ -136,9 +136,9 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null)
         {
             GameObject source = (GameObject)original;
-            GameObject copy = source.CloneUnder(null, position - source.transform.position);
+            GameObject copy = source.CloneUnder(parent, position - source.transform.position);
+            copy.name = source.name + "(Clone)";
             copy.transform.rotation = rotation;
-            copy.transform.SetParent(parent, true);
             return copy;
         }
 
@@ -221,7 +221,7 @@ namespace UnityEngine
 
         internal GameObject CloneUnder(Transform parent, Vector3 shift)
         {
-            GameObject copy = new GameObject(parent == null ? name + "(Clone)" : name, parent == null) { tag = tag, layer = layer, active = active };
+            GameObject copy = new GameObject(name, false) { tag = tag, layer = layer, active = active };
             Transform t = copy.transform;
             t.position = transform.position + shift;
             t.rotation = transform.rotation;
@@ -233,8 +233,7 @@ namespace UnityEngine
                     clone.gameObject = copy;
                     copy.components.Add(clone);
                 }
-            if (parent != null)
-                t.SetParent(parent, true);
+            t.SetParent(parent, true);
             foreach (Transform child in transform.children.ToArray())
                 child.gameObject.CloneUnder(t, shift);
             return copy;
