@@ -51,7 +51,7 @@ public class Host
                 for (int i = (int)Math.Round(Number(words[1]) / FrameTime); i > 0 && !Engine.quit; i--)
                     Engine.Frame(FrameTime);
                 break;
-            case "press":
+            case "press" when typeof(worldManager).GetMethod(words[1]) != null:
                 typeof(worldManager).GetMethod(words[1]).Invoke(world, null);
                 Engine.Frame(FrameTime);
                 break;

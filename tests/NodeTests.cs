@@ -56,6 +56,18 @@ public class NodeTests : Scene
     }
 
     [Fact]
+    public void AFocusReleasedBeforeItsFadeInEndsFadesOut()
+    {
+        Link(100, 100, 200, 100);
+        Do("wait 0.2");
+        Click(300, 50);
+        Do("wait 1");
+
+        Assert.Equal(0, Alpha("FocusText"));
+        Assert.Equal(0, Alpha("FocusImage"));
+    }
+
+    [Fact]
     public void ARightClickReleasesTheFocusAndClicksDuringTheReleaseAreIgnored()
     {
         Link(100, 100, 200, 100);

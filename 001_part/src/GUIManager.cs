@@ -157,6 +157,8 @@ public class GUIManager : UnityEngine.MonoBehaviour
 	{
 		focusTextIsFading = true;
 		focusImageIsFading = true;
+		focusTextIsFadingIn = false;
+		focusImageIsFadingIn = false;
 	}
 
 	/// <summary>
@@ -175,6 +177,8 @@ public class GUIManager : UnityEngine.MonoBehaviour
 	{
 		focusTextIsFadingIn = true;
 		focusImageIsFadingIn = true;
+		focusTextIsFading = false;
+		focusImageIsFading = false;
 	}
 
 	public virtual void Main()
