@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public class Host
@@ -51,8 +52,8 @@ public class Host
                 for (int i = (int)Math.Round(Number(words[1]) / FrameTime); i > 0 && !Engine.quit; i--)
                     Engine.Frame(FrameTime);
                 break;
-            case "press" when typeof(worldManager).GetMethod(words[1]) != null:
-                typeof(worldManager).GetMethod(words[1]).Invoke(world, null);
+            case "press" when typeof(worldManager).GetMethod(words[1]) is MethodInfo button:
+                button.Invoke(world, null);
                 Engine.Frame(FrameTime);
                 break;
             case "show":
