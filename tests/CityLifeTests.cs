@@ -180,6 +180,13 @@ public class CityLifeTests : Scene
 
         Do("wait 0.2");
         Assert.Equal(new Vector3(250, 0, 260), worker.transform.position);
+
+        // Setting off again stops the worker's own tween, not the ticker's.
+        Transform headline = Under<TextMesh>("Ticker").Single().transform;
+        float x = headline.position.x;
+        worker.GetComponent<Scheduler>().NextGoal();
+        Do("wait 0.1");
+        Assert.NotEqual(x, headline.position.x);
     }
 
     [Fact]

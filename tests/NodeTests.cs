@@ -56,7 +56,7 @@ public class NodeTests : Scene
     }
 
     [Fact]
-    public void AFocusReleasedBeforeItsFadeInEndsFadesOut()
+    public void AFocusFadeEndsTheFadeTheOtherWay()
     {
         Link(100, 100, 200, 100);
         Do("wait 0.2");
@@ -65,6 +65,15 @@ public class NodeTests : Scene
 
         Assert.Equal(0, Alpha("FocusText"));
         Assert.Equal(0, Alpha("FocusImage"));
+
+        world.guiManager.FadeInText();
+        Do("wait 1");
+        world.guiManager.FadeFocusText();
+        Do("wait 0.1");
+        world.guiManager.FadeInText();
+        Do("wait 1");
+        Assert.True(Alpha("FocusText") >= 1);
+        Assert.True(Alpha("FocusImage") >= 0.5f);
     }
 
     [Fact]

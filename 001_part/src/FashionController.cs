@@ -19,9 +19,9 @@ public class FashionController : UnityEngine.MonoBehaviour
 	{
 		if (fTimer <= 0)
 		{
-			// Pushes the timer far out so the mannequin sequence starts only once, for example
-			// timer 5 becomes 5,000,000 seconds.
-			fTimer = timer * 1000000;
+			// Pushes the timer out for good so the mannequin sequence starts only once, timer 0
+			// included.
+			fTimer = float.MaxValue;
 			man1.controller = this;
 			man2.controller = this;
 			man1.transform.position = startOfBelt.position;

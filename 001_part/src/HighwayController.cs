@@ -15,9 +15,10 @@ public class HighwayController : UnityEngine.MonoBehaviour
 
 	public virtual void Start()
 	{
-		// Spawns one car immediately; the left timer starts at zero, so the first Update spawns
-		// another on each side.
+		// Spawns the left car immediately and starts the left timer; the right timer starts at
+		// zero, so the first Update spawns the right car.
 		SpawnCar(spawn1a, spawn1b);
+		leftFTimer = leftTimer;
 	}
 
 	public virtual void Update()

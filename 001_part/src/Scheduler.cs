@@ -30,7 +30,7 @@ public class Scheduler : MonoBehaviour
         bool bb = true;
         // The first call only marks the start, so iTween.Stop runs on later calls.
         if (hasStarted == bb)
-            iTween.Stop();
+            iTween.Stop(gameObject);
         else
             hasStarted = true;
         

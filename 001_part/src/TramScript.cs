@@ -41,9 +41,14 @@ public class TramScript : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        // Only the left track gets a tram at start; the right timer starts at 0, so its first tram
-        // appears on the first Update.
+        // Only the left track gets a tram at start, its middle and end cars to follow; the right
+        // timer starts at 0, so its first tram appears on the first Update.
         SpawnCar(spawn1a, spawn1b);
+        leftFTimer = leftTimer;
+        leftMidTimer = midTimer;
+        leftEndTimer = endTimer;
+        spawnLeftMid = true;
+        spawnLeftEnd = true;
     }
 
     // Update is called once per frame

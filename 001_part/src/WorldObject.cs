@@ -152,9 +152,10 @@ public virtual  void  Update ()
         {
           {
             Transform tfm2 = counterChildren[counterIndex];
-            // The counterpart children are reset without the layer 11 check, unlike this object's
-            // own children.
-            tfm2.gameObject.layer = 0;
+            if (tfm2.gameObject.layer != 11)
+            {
+              tfm2.gameObject.layer = 0;
+            }
           }
         }
       }

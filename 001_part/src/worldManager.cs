@@ -48,7 +48,7 @@ public class worldManager : MonoBehaviour {
 
         //Shuffle details
         for (int i = details.Length - 1; i > 0; i--) {
-            int r = Random.Range(0, i);
+            int r = Random.Range(0, i + 1);
             GameObject tmp = details[i];
             details[i] = details[r];
             details[r] = tmp;
