@@ -66,12 +66,6 @@ public class iTween : MonoBehaviour
             Destroy(tween);
     }
 
-    public static void Stop()
-    {
-        foreach (iTween tween in Engine.All<iTween>())
-            Destroy(tween);
-    }
-
     void Update()
     {
         elapsed += Time.deltaTime;
