@@ -18,10 +18,9 @@ public class CarScript : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		bool trueVar = true;
 		if (timer <= 0)
 		{
-			if (multiStage == trueVar)
+			if (multiStage)
 			{
 				// legTime must be at least as long as destinations, since both are indexed by
 				// destinationNum.

@@ -17,9 +17,8 @@ public class FactoryAnimation : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		bool trueVar = true;
 		manager.animations.Add(this);
-		if (isMultiple == trueVar)
+		if (isMultiple)
 		{
 			// Child renderers are cached once here, so children added later are not toggled by
 			// Switch.

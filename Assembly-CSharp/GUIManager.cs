@@ -22,13 +22,12 @@ public class GUIManager : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool trueVar = true;
 		// greyIsFading is cleared first and set again only while alpha is still moving, so the
 		// fade stops itself once the limit is reached.
-		if (greyIsFading == trueVar)
+		if (greyIsFading)
 		{
 			greyIsFading = false;
-			if (greyFadingIn == trueVar)
+			if (greyFadingIn)
 			{
 				// Grey fades in to at most about 0.3 alpha, possibly overshooting by one frame's
 				// step.
@@ -57,7 +56,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		if (focusTextIsFading == trueVar)
+		if (focusTextIsFading)
 		{
 			if (!(nodeFocusText.color.a <= 0f))
 			{
@@ -73,7 +72,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 				focusTextIsFading = false;
 			}
 		}
-		if (focusImageIsFading == trueVar)
+		if (focusImageIsFading)
 		{
 			if (!(nodeFocusImage.color.a <= 0f))
 			{
@@ -87,7 +86,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 				focusImageIsFading = false;
 			}
 		}
-		if (focusTextIsFadingIn == trueVar)
+		if (focusTextIsFadingIn)
 		{
 			if (!(nodeFocusText.color.a >= 1f))
 			{
@@ -101,7 +100,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 				focusTextIsFadingIn = false;
 			}
 		}
-		if (focusImageIsFadingIn == trueVar)
+		if (focusImageIsFadingIn)
 		{
 			// The focus image fades in only to half opacity, while text goes to full.
 			if (!(nodeFocusImage.color.a >= 0.5f))
@@ -116,7 +115,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 				focusImageIsFadingIn = false;
 			}
 		}
-		if (whiteIsFading == trueVar)
+		if (whiteIsFading)
 		{
 			if (!(whiteFlash.color.a <= 0f))
 			{
@@ -145,8 +144,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void FadeOutGrey()
 	{
-		bool trueVar = true;
-		if (greyVisible == trueVar)
+		if (greyVisible)
 		{
 			greyIsFading = true;
 			greyFadingIn = false;

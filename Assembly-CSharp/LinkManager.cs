@@ -24,7 +24,6 @@ public class LinkManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void SpawnLink(NodeManager node1, UnityEngine.Vector3 endNode)
 	{
-		bool trueVar = true;
 		var startPos = node1.gameObject.transform.position;
 		var link = UnityEngine.Object.Instantiate(linkPrefab, new UnityEngine.Vector3(startPos.x, startPos.y, startPos.z), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
 		// The diagonal sits halfway between both points, for example start x 0 and end x 10 give x
@@ -32,7 +31,7 @@ public class LinkManager : UnityEngine.MonoBehaviour
 		var diag = UnityEngine.Object.Instantiate(linkPrefab, new UnityEngine.Vector3((startPos.x + endNode.x) / 2, startPos.y, (startPos.z + endNode.z) / 2), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
 		var link2 = UnityEngine.Object.Instantiate(linkPrefab, new UnityEngine.Vector3(endNode.x, startPos.y, endNode.z), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
 		var midpoint = 0f;
-		if (node1.vertical == trueVar)
+		if (node1.vertical)
 		{
 			midpoint = (startPos.z + endNode.z) / 2;
 			// The first segment is centred between start and midpoint, for example z 0 to midpoint

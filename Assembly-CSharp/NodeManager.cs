@@ -32,9 +32,8 @@ public class NodeManager : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool trueVar = true;
 		// Clicks are ignored while a deactivation tween timer is running.
-		if (isFocus == trueVar && !(timer > 0))
+		if (isFocus && !(timer > 0))
 		{
 			if (UnityEngine.Input.GetMouseButtonDown(0))
 			{
@@ -74,7 +73,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 		// Once the 1.5 s move-back tween finishes, layers are reset and the menu is released.
 		if (timer <= 0)
 		{
-			if (mustDeactivate == trueVar)
+			if (mustDeactivate)
 			{
 				mustDeactivate = false;
 				foreach (UnityEngine.Transform _child in gameObject.GetComponentsInChildren<UnityEngine.Transform>())
@@ -101,11 +100,10 @@ public class NodeManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Activate()
 	{
-		bool trueVar = true;
 		bool canActivate = true;
 		if (worldObject != null)
 		{
-			if (worldObject.hasBeenDeactivated == trueVar)
+			if (worldObject.hasBeenDeactivated)
 			{
 				canActivate = false;
 			}
@@ -150,7 +148,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 						_child.gameObject.layer = 0;
 					}
 				}
-				if (targetObject1.isNode == trueVar)
+				if (targetObject1.isNode)
 				{
 					targetObject1.hideGUI = true;
 				}
@@ -171,7 +169,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 						_child.gameObject.layer = 0;
 					}
 				}
-				if (targetObject2.isNode == trueVar)
+				if (targetObject2.isNode)
 				{
 					targetObject2.hideGUI = true;
 				}
@@ -192,7 +190,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 						_child.gameObject.layer = 0;
 					}
 				}
-				if (targetObject3.isNode == trueVar)
+				if (targetObject3.isNode)
 				{
 					targetObject3.hideGUI = true;
 				}
@@ -243,7 +241,6 @@ public class NodeManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void SwitchToPost(WorldObject target)
 	{
-		bool trueVar = true;
 		bool reverted = false;
 		// The target is queued and the revert countdown restarted only while this node itself is
 		// not post-capitalist.
@@ -254,7 +251,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 		}
 		if (target == targetObject1 && worldObject.isPostCapitalist == false)
 		{
-			if (targetObject2.isPostCapitalist == trueVar)
+			if (targetObject2.isPostCapitalist)
 			{
 				Revert(targetObject2);
 				manager.revertQueue.Remove(targetObject2);
@@ -262,7 +259,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 			}
 			if (targetObject3 != null)
 			{
-				if (targetObject3.isPostCapitalist == trueVar)
+				if (targetObject3.isPostCapitalist)
 				{
 					Revert(targetObject3);
 					manager.revertQueue.Remove(targetObject3);
@@ -272,7 +269,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 		}
 		if (target == targetObject2 && worldObject.isPostCapitalist == false)
 		{
-			if (targetObject1.isPostCapitalist == trueVar)
+			if (targetObject1.isPostCapitalist)
 			{
 				Revert(targetObject1);
 				manager.revertQueue.Remove(targetObject1);
@@ -280,7 +277,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 			}
 			if (targetObject3 != null)
 			{
-				if (targetObject3.isPostCapitalist == trueVar)
+				if (targetObject3.isPostCapitalist)
 				{
 					Revert(targetObject3);
 					manager.revertQueue.Remove(targetObject3);
@@ -290,13 +287,13 @@ public class NodeManager : UnityEngine.MonoBehaviour
 		}
 		if (target == targetObject3 && worldObject.isPostCapitalist == false)
 		{
-			if (targetObject1.isPostCapitalist == trueVar)
+			if (targetObject1.isPostCapitalist)
 			{
 				Revert(targetObject1);
 				manager.revertQueue.Remove(targetObject1);
 				reverted = true;
 			}
-			if (targetObject2.isPostCapitalist == trueVar)
+			if (targetObject2.isPostCapitalist)
 			{
 				Revert(targetObject2);
 				manager.revertQueue.Remove(targetObject2);
@@ -304,7 +301,7 @@ public class NodeManager : UnityEngine.MonoBehaviour
 			}
 		}
 		// The first revert during an early tutorial stage moves the tutorial on.
-		if (reverted == trueVar && manager.inTutorial == trueVar && manager.tutorialStage < 3)
+		if (reverted && manager.inTutorial && manager.tutorialStage < 3)
 		{
 			manager.Tutorial3();
 		}
@@ -315,10 +312,9 @@ public class NodeManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void AddToRevertQueue(WorldObject target)
 	{
-		bool trueVar = true;
 		if (!manager.revertQueue.Contains(target))
 		{
-			if (target.isNode == trueVar)
+			if (target.isNode)
 			{
 				manager.revertQueue.Insert(0, target);
 			}

@@ -38,7 +38,6 @@ public class ProductionLineConveyer : UnityEngine.MonoBehaviour
 
 	public virtual void SpawnBox(UnityEngine.Transform start, UnityEngine.Transform end)
 	{
-		bool trueVar = true;
 		UnityEngine.GameObject box = null;
 		if (!multiplePrefabs)
 		{
@@ -55,14 +54,14 @@ public class ProductionLineConveyer : UnityEngine.MonoBehaviour
 		iTween.MoveTo(box, iTween.Hash("position", end, "time", speed, "easeType", iTween.EaseType.linear));
 		box.transform.SetParent(transform, true);
 		fTimer = timer;
-		if (boxScript.multiStage == trueVar)
+		if (boxScript.multiStage)
 		{
 			// The conveyor's destinations replace the prefab's, but the prefab's legTime must
 			// still cover them.
 			boxScript.destinations = destinations;
 		}
 		box.layer = gameObject.layer;
-		if (fallAtEnd == trueVar)
+		if (fallAtEnd)
 		{
 			boxScript.fallAtEnd = true;
 		}

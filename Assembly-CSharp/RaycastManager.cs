@@ -36,9 +36,6 @@ public class RaycastManager : MonoBehaviour
     public virtual void Update()
     {
 
-        // Comparison value for the boolean checks below.
-        bool bb = true;
-
         //Calculates a ray starting at the camera and moving through the mouse position
         Ray ray = cam.ScreenPointToRay(Input.mousePosition);
 
@@ -110,7 +107,7 @@ public class RaycastManager : MonoBehaviour
                                 worldObject.mouseOver = false;
                         }
                     }
-                    else if (worldObject.isNode == bb)
+                    else if (worldObject.isNode)
                     {
                         // Node objects receive RightClick on every frame the cursor rests on them
                         // without the right button held.

@@ -27,9 +27,8 @@ public class Scheduler : MonoBehaviour
     /// </summary>
     public virtual void NextGoal()
     {
-        bool bb = true;
         // The first call only marks the start, so iTween.Stop runs on later calls.
-        if (hasStarted == bb)
+        if (hasStarted)
             iTween.Stop(gameObject);
         else
             hasStarted = true;

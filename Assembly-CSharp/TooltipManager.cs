@@ -34,15 +34,14 @@ public class TooltipManager : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        bool bb = true;
-        if (isFading == bb)
+        if (isFading)
         {
             // Cleared first and set again by any element still fading, so fading stops on the
             // frame all elements reach their limit.
             isFading = false;
 
             //Fading in
-            if (fadingIn == bb)
+            if (fadingIn)
             {
                 //For all images
                 foreach(Image image in imageElements)

@@ -54,7 +54,6 @@ public class TramScript : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        bool bb = true;
         if (!isStopped)
         {
             if (leftFTimer <= 0)
@@ -84,7 +83,7 @@ public class TramScript : MonoBehaviour
             else
                 rightFTimer -= Time.deltaTime;
 
-            if (spawnLeftMid == bb)
+            if (spawnLeftMid)
             if (leftMidTimer <= 0)
             {
                 SpawnMid(spawn1a, spawn1b);
@@ -93,7 +92,7 @@ public class TramScript : MonoBehaviour
             else
                 leftMidTimer -= Time.deltaTime;
 
-            if (spawnRightMid == bb)
+            if (spawnRightMid)
             if (rightMidTimer <= 0)
             {
                 SpawnMid(spawn2a, spawn2b);
@@ -102,7 +101,7 @@ public class TramScript : MonoBehaviour
             else
                 rightMidTimer -= Time.deltaTime;
 
-            if (spawnLeftEnd == bb)
+            if (spawnLeftEnd)
             if (leftEndTimer <= 0)
             {
                 SpawnEnd(spawn1a, spawn1b);
@@ -111,7 +110,7 @@ public class TramScript : MonoBehaviour
             else
                 leftEndTimer -= Time.deltaTime;
 
-            if (spawnRightEnd == bb)
+            if (spawnRightEnd)
             if (rightEndTimer <= 0)
             {
                 SpawnEnd(spawn2a, spawn2b);

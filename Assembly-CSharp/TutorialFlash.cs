@@ -16,10 +16,9 @@ public class TutorialFlash : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-        bool bb = true;
         // Alpha drops three times fadeSpeed per second until it reaches 0 or below, then fading
         // stops.
-        if (whiteIsFading == bb) //fade out flash
+        if (whiteIsFading) //fade out flash
         {
             if (whiteFlash.color.a > 0)
             {

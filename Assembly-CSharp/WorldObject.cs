@@ -38,11 +38,10 @@ public  bool hideGUI;
 
 public virtual  void  Start ()
 {
-  bool  trueValue =  true;
   hasDisabled = true;
   // Cached once, so renderers added under this object later are not tinted, hidden or glowed.
   rend = gameObject.GetComponentsInChildren<Renderer>();
-  if (isNode == trueValue)
+  if (isNode)
   {
     nodeManager = gameObject.GetComponent<NodeManager>();
     if (tooltipManager != null)
@@ -63,8 +62,7 @@ public virtual  void  Start ()
 
 public virtual  void  Update ()
 {
-  bool  trueValue =  true;
-  if (mouseOver == trueValue)
+  if (mouseOver)
   {
     if (rayManager.rightMouseCounter <= 0.2f)
     {
@@ -84,7 +82,7 @@ public virtual  void  Update ()
     {
       // A node stays highlighted until the pointer has left every target object, so moving from
       // the node onto one of its targets does not drop the tooltip.
-      if (isNode == trueValue && firstActivation == false)
+      if (isNode && firstActivation == false)
       {
         if (Input.GetMouseButtonDown(0))
         {
@@ -165,7 +163,7 @@ public virtual  void  Update ()
   // Fades the hit tint back: green and blue climb by twice the frame time, so from 0.5 they reach
   // 1 in about a quarter second. The flag clears when any renderer reaches 1 in either channel,
   // which can stop the others part way.
-  if (isHit == trueValue)
+  if (isHit)
   {
     int  rendererIndex =  0;
     Renderer [] renderers = rend;
@@ -265,7 +263,6 @@ public virtual  void  Hit ()
 /// </summary>
 public virtual  void  SwitchToPost (bool deactivate )
 {
-  bool  trueValue =  true;
   if (objectToDisable != null)
   {
     objectToDisable.SetActive(false);
@@ -281,7 +278,7 @@ public virtual  void  SwitchToPost (bool deactivate )
   {
     thirdCounterPart.SetActive(true);
   }
-  if (isNode == trueValue)
+  if (isNode)
   {
     NodeManager counterpartManager = counterPart.GetComponent<NodeManager>();
     if (!deactivate)
@@ -316,7 +313,7 @@ public virtual  void  SwitchToPost (bool deactivate )
       }
       // Linked nodes are deactivated recursively, while linked plain objects are only taken out of
       // the revert queue if no other active node still needs them.
-      if (nodeManager.targetObject1.isNode == trueValue)
+      if (nodeManager.targetObject1.isNode)
       {
         nodeManager.targetObject1.SwitchToPost(true);
       }
@@ -327,7 +324,7 @@ public virtual  void  SwitchToPost (bool deactivate )
           CheckIfYouNeedToRemoveWorldObjectFromRevertQueue(nodeManager.targetObject1);
         }
       }
-      if (nodeManager.targetObject2.isNode == trueValue)
+      if (nodeManager.targetObject2.isNode)
       {
         nodeManager.targetObject2.SwitchToPost(true);
       }
@@ -354,7 +351,7 @@ public virtual  void  SwitchToPost (bool deactivate )
       }
     }
     // A top-level node always forces its two main targets into the deactivated post form.
-    if (isTopLevel == trueValue)
+    if (isTopLevel)
     {
       nodeManager.targetObject1.SwitchToPost(true);
       nodeManager.targetObject2.SwitchToPost(true);
@@ -373,7 +370,7 @@ public virtual  void  SwitchToPost (bool deactivate )
         }
       }
     }
-    if (hasActivated == trueValue)
+    if (hasActivated)
     {
       int  childIndex =  0;
       Transform [] children = gameObject.GetComponentsInChildren<Transform>();
@@ -490,7 +487,6 @@ public virtual  void  SwitchToPost (bool deactivate )
 /// </summary>
 public virtual  void  CheckIfYouNeedToRemoveWorldObjectFromRevertQueue (WorldObject target )
 {
-  bool  trueValue =  true;
   bool  canRemove =  true;
   int  nodeIndex =  0;
   NodeManager [] nodes = manager.nodes;
@@ -512,7 +508,7 @@ public virtual  void  CheckIfYouNeedToRemoveWorldObjectFromRevertQueue (WorldObj
       }
     }
   }
-  if (canRemove == trueValue)
+  if (canRemove)
   {
     manager.revertQueue.Remove(target);
   }
@@ -524,7 +520,6 @@ public virtual  void  CheckIfYouNeedToRemoveWorldObjectFromRevertQueue (WorldObj
 /// </summary>
 public virtual  IEnumerator  Revert ()
 {
-  bool  trueValue =  true;
   counterPart.SetActive(false);
   if (objectToDisable != null)
   {
@@ -540,12 +535,12 @@ public virtual  IEnumerator  Revert ()
   }
   gameObject.SetActive(true);
   isPostCapitalist = false;
-  if (isNode == trueValue)
+  if (isNode)
   {
     NodeManager counterpartManager = counterPart.GetComponent<NodeManager>();
     // If the counterpart node held focus, focus moves to this node so the interface does not point
     // at a hidden object.
-    if (counterpartManager.isFocus == trueValue)
+    if (counterpartManager.isFocus)
     {
       counterpartManager.QuickDeactivate();
       nodeManager.hasActivated = false;
@@ -568,15 +563,15 @@ public virtual  IEnumerator  Revert ()
     tooltipManager.textElements[0].text = nodeManager.capitalistTooltipText;
     // Targets that are still in their post form go back into the revert queue so they can be
     // reverted in turn.
-    if (nodeManager.targetObject1.isPostCapitalist == trueValue)
+    if (nodeManager.targetObject1.isPostCapitalist)
     {
       nodeManager.AddToRevertQueue(nodeManager.targetObject1);
     }
-    if (nodeManager.targetObject2.isPostCapitalist == trueValue)
+    if (nodeManager.targetObject2.isPostCapitalist)
     {
       nodeManager.AddToRevertQueue(nodeManager.targetObject2);
     }
-    if (nodeManager.targetObject3 != null && nodeManager.targetObject3.isPostCapitalist == trueValue)
+    if (nodeManager.targetObject3 != null && nodeManager.targetObject3.isPostCapitalist)
     {
       nodeManager.AddToRevertQueue(nodeManager.targetObject3);
     }
@@ -679,11 +674,10 @@ public virtual  IEnumerator  Revert ()
 
 public virtual  void  RightClick ()
 {
-  bool  trueValue =  true;
   if (hideGUI == false)
   {
     // Plain objects in their post form get no highlight or tooltip; nodes get them in either form.
-    if (!isNode && !isPostCapitalist || isNode == trueValue)
+    if (!isNode && !isPostCapitalist || isNode)
     {
       int  childIndex =  0;
       Transform [] children = gameObject.GetComponentsInChildren<Transform>();
@@ -715,8 +709,7 @@ public virtual  void  RightClick ()
 /// </summary>
 public virtual  void  RightClickQuickGUI ()
 {
-  bool  trueValue =  true;
-  if (!isNode && !isPostCapitalist || isNode == trueValue)
+  if (!isNode && !isPostCapitalist || isNode)
   {
     int  childIndex =  0;
     Transform [] children = gameObject.GetComponentsInChildren<Transform>();
