@@ -164,9 +164,8 @@ public class GUIManager : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void ActivateText()
 	{
-		var intVar = 1;
 		var flashColor = whiteFlash.color;
-		flashColor.a = intVar;
+		flashColor.a = 1;
 		whiteFlash.color = flashColor;
 		whiteIsFading = true;
 	}

@@ -25,7 +25,7 @@ public class LinkManager : UnityEngine.MonoBehaviour
 	public virtual void SpawnLink(NodeManager node1, UnityEngine.Vector3 endNode)
 	{
 		var startPos = node1.gameObject.transform.position;
-		var link = UnityEngine.Object.Instantiate(linkPrefab, new UnityEngine.Vector3(startPos.x, startPos.y, startPos.z), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+		var link = UnityEngine.Object.Instantiate(linkPrefab, startPos, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
 		// The diagonal sits halfway between both points, for example start x 0 and end x 10 give x
 		// 5.
 		var diag = UnityEngine.Object.Instantiate(linkPrefab, new UnityEngine.Vector3((startPos.x + endNode.x) / 2, startPos.y, (startPos.z + endNode.z) / 2), UnityEngine.Quaternion.identity) as UnityEngine.GameObject;

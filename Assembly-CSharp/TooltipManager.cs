@@ -145,17 +145,15 @@ public class TooltipManager : MonoBehaviour
         //For all images
         foreach (Image image in imageElements)
         {
-            int temp = 1;
             Color t1 = image.color;
-            t1.a = temp;
+            t1.a = 1;
             image.color = t1;
         }
         //For all texts
         foreach (Text text in textElements)
         {
-            int temp = 1;
             Color t1 = text.color;
-            t1.a = temp;
+            t1.a = 1;
             text.color = t1;
         }
 

@@ -37,9 +37,8 @@ public class TutorialFlash : MonoBehaviour {
     /// </summary>
     public virtual void Flash()
     {
-        int temp = 1;
         Color t1 = whiteFlash.color;
-        t1.a = temp;
+        t1.a = 1;
         whiteFlash.color = t1;
 
         whiteIsFading = true;

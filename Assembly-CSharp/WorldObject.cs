@@ -280,7 +280,6 @@ public virtual  void  SwitchToPost (bool deactivate )
   }
   if (isNode)
   {
-    NodeManager counterpartManager = counterPart.GetComponent<NodeManager>();
     if (!deactivate)
     {
       tooltipManager.textElements[0].text = nodeManager.postCapitalistTooltipText;

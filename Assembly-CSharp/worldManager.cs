@@ -117,7 +117,6 @@ public class worldManager : MonoBehaviour {
     public void CheckDetail () {
         // Integer division sets the reveal steps. With totalCount 40 and 4 details, details switch
         // on at 10, 20, 30 and 40 posts. details must not be empty.
-        int n = totalCount/details.Length;
         for (int i = 0; i < details.Length; i++) {
             if (postCount >= totalCount/details.Length * (i+1))
                 details[i].SetActive(true);
