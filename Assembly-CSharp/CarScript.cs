@@ -45,10 +45,10 @@ public class CarScript : UnityEngine.MonoBehaviour
 				{
 					iTween.Stop(gameObject);
 					GetComponent<UnityEngine.Collider>().enabled = true;
-					UnityEngine.Rigidbody rigidbodyVar = GetComponent<UnityEngine.Rigidbody>();
-					rigidbodyVar.isKinematic = false;
-					rigidbodyVar.AddForce(0.4f, -0.7f, -0.4f, UnityEngine.ForceMode.Impulse);
-					rigidbodyVar.maxAngularVelocity = 2;
+					UnityEngine.Rigidbody body = GetComponent<UnityEngine.Rigidbody>();
+					body.isKinematic = false;
+					body.AddForce(0.4f, -0.7f, -0.4f, UnityEngine.ForceMode.Impulse);
+					body.maxAngularVelocity = 2;
 					timer = 10;
 					// Cleared so that when the ten-second timer expires the else branch destroys
 					// the object instead of falling again.

@@ -66,11 +66,11 @@ public class HighwayController : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Deactivate()
 	{
-		foreach (UnityEngine.GameObject _child in cars)
+		foreach (UnityEngine.GameObject car in cars)
 		{
-			if (_child != null)
+			if (car != null)
 			{
-				UnityEngine.Object.Destroy(_child);
+				UnityEngine.Object.Destroy(car);
 			}
 		}
 		isStopped = true;

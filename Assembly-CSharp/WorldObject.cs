@@ -640,12 +640,12 @@ public virtual  IEnumerator  Revert ()
     }
   }
   manager.MinusPost();
-  int  highResIndex =  0;
-  Renderer [] highResRenderers = rend;
-  for (; highResIndex < highResRenderers.Length; highResIndex ++)
+  int  glowIndex =  0;
+  Renderer [] glowRenderers = rend;
+  for (; glowIndex < glowRenderers.Length; glowIndex ++)
   {
     {
-      Renderer r = highResRenderers[highResIndex];
+      Renderer r = glowRenderers[glowIndex];
       // Only layer 0 renderers join the glow layer, so highlighted or layer 11 parts keep their
       // layer; the second loop only resets those still on 14.
       if (r != null && r.gameObject.layer == 0)

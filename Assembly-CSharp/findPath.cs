@@ -26,16 +26,16 @@ public class findPath : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Breadth-first search, so the route has the fewest hops. An End unreachable from Start throws
-	/// KeyNotFoundException in the walk back.
+	/// Breadth-first search, so the route has the fewest hops. A destination unreachable from the
+	/// origin throws KeyNotFoundException in the walk back.
 	/// </summary>
-	public List<WayPoint> findRouteTo(WayPoint Start, WayPoint End) {
+	public List<WayPoint> findRouteTo(WayPoint origin, WayPoint destination) {
 		Dictionary<WayPoint, WayPoint> dict = new Dictionary<WayPoint, WayPoint>();
-		// Start's null parent is what stops the backtrack loop.
-		dict.Add (Start, null);
+		// The origin's null parent is what stops the backtrack loop.
+		dict.Add (origin, null);
 		
 		Queue<WayPoint> queue = new Queue<WayPoint>();
-		queue.Enqueue (Start);
+		queue.Enqueue (origin);
 		while(queue.Count > 0) {
 			WayPoint current = queue.Dequeue();
 			if(current == null) continue;
@@ -48,7 +48,7 @@ public class findPath : MonoBehaviour {
 		}
 
 		List<WayPoint> ret = new List<WayPoint> ();
-		WayPoint crawl = End;
+		WayPoint crawl = destination;
 		while (crawl != null) {
 			ret.Insert (0, crawl);
 			crawl = dict[crawl];
