@@ -162,7 +162,7 @@ public class GUIManager : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Sets the flash to full opacity and lets Update fade it out.
 	/// </summary>
-	public virtual void ActivateText()
+	public virtual void FlashWhite()
 	{
 		var flashColor = whiteFlash.color;
 		flashColor.a = 1;

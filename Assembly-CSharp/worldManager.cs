@@ -100,7 +100,7 @@ public class worldManager : MonoBehaviour {
         if (!complete && postCount == totalCount) {
             complete = true;
             completeBackground.SetActive(true);
-            guiManager.ActivateText();
+            guiManager.FlashWhite();
         }
 	}
 
@@ -204,13 +204,13 @@ public class worldManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// right selects the alternate stage 4 prompt instead of tutorialObjects[3].
+    /// wasSwitch selects the alternate stage 4 prompt instead of tutorialObjects[3].
     /// </summary>
-    public void Tutorial4 (bool right) {
+    public void Tutorial4 (bool wasSwitch) {
         foreach (GameObject g in tutorialObjects) {
             g.SetActive(false);
         }
-        if (!right) {
+        if (!wasSwitch) {
             tutorialObjects[3].SetActive(true);
             tutorialObjects[3].GetComponent<TutorialFlash>().Flash();
         } else {
